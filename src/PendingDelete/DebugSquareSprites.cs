@@ -251,9 +251,9 @@ namespace PendingDelete
                 else
                 {
                     resourceAvailable = 0;
-                    // A non-zero vals[2] backdates the last harvest by vals[2]/9 of
-                    // seedReplacementTime; 9 makes an ADULT plant refill on its next Age call.
-                    harvestedTime = Time.time - Mathf.InverseLerp(0, 9, vals[2])*MapSettings.instance.seedReplacementTime;
+                    // vals[2] is the time left as ToVal writes it, 9 just harvested, so the last
+                    // harvest is backdated by (9 - vals[2])/9 of seedReplacementTime.
+                    harvestedTime = Time.time - Mathf.InverseLerp(9, 0, vals[2])*MapSettings.instance.seedReplacementTime;
                 }
             }
         }

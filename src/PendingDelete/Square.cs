@@ -78,8 +78,8 @@ namespace PendingDelete{
                 } else {
                     igni -= Time.fixedDeltaTime;
                 }
-            } else if(contents is PlantOld){
-                (contents as PlantOld).Age(); 
+            } else {
+                contents.Age();
             }
             
         }
