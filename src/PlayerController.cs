@@ -47,6 +47,8 @@ public class PlayerController : MonoBehaviour
 
     // Update is called once per frame
     private void Update() {
+        // Cleared before the input, so a use this frame stays set until the animator reads it.
+        koalaAnimator.SetBool("using resource", false);
         // Checks if E key or right mouse button is pressed down
         // Used for getting a resource from a tile
         if (Input.GetKey(KeyCode.E) || Input.GetKey(KeyCode.Mouse1)) {
@@ -64,8 +66,6 @@ public class PlayerController : MonoBehaviour
             UseResource();
         }
 
-
-        koalaAnimator.SetBool("using resource", false);
 
         // Movement runs every frame, even at zero health; only the animator state depends on
         // health.
@@ -250,7 +250,8 @@ public class PlayerController : MonoBehaviour
         ITile lastCollidedTile = interactBox.GetLastCollidedTile();
         Debug.Log("onfire? " + lastCollidedTile.onFire.ToString());
 
-        // Water only works on a burning tile and seeds only on DIRT, each use costing one unit.
+        // Water only works on a burning tile and seeds only on unburnt DIRT, each use costing one
+        // unit.
         // The seed branch casts to Plant, so any tile in the DIRT state must be a Plant.
         if (playerState == PlayerState.Water && lastCollidedTile.onFire && resource > 0)
         {
@@ -260,7 +261,7 @@ public class PlayerController : MonoBehaviour
             Debug.Log("Still on fire? " + lastCollidedTile.onFire.ToString());
 
         }
-        else if (playerState == PlayerState.Planter && lastCollidedTile.plantGrowth == ITile.PlantGrowthState.DIRT && resource > 0)
+        else if (playerState == PlayerState.Planter && lastCollidedTile.plantGrowth == ITile.PlantGrowthState.DIRT && !lastCollidedTile.onFire && resource > 0)
         {
             ((Plant)lastCollidedTile).PlantSeed();
             RemoveResource();

@@ -93,9 +93,18 @@ public class GameTests
         Hold(2, KeyCode.E);
         Hold(20, KeyCode.A);
         Hold(1, KeyCode.S);
-        Hold(1, KeyCode.Space);
-        Hold(1, KeyCode.Space);
         ITile dirt = scene.tiles[3, 2];
+
+        // Burning dirt takes no seed and costs none.
+        dirt.Ignite();
+        Hold(1, KeyCode.Space);
+        Assert.Equal(ITile.PlantGrowthState.DIRT, dirt.plantGrowth);
+        Assert.Equal(0.1f, Bar);
+        dirt.Extinguish();
+        Hold(1);
+
+        Hold(1, KeyCode.Space);
+        Hold(1, KeyCode.Space);
         Assert.Equal(ITile.PlantGrowthState.SAPLING, dirt.plantGrowth);
         Assert.Equal(ITile.TileType.PLANT, dirt.tileType);
         Assert.Equal(0.05f, Bar);

@@ -46,7 +46,9 @@ public class SquareTests
     {
         settings.plantFlammability = 1f;
         Square fire = NewSquare(1300100030L), plant = NewSquare(1300000030L), sand = NewSquare(0L), water = NewSquare(100000000L);
-        fire.neighbors.AddRange(new[] { plant, sand, water });
+        // A type digit above 3 leaves the square without contents, which never catches.
+        Square unknown = NewSquare(400000000L);
+        fire.neighbors.AddRange(new[] { unknown, plant, sand, water });
         int ignited = 0, extinguished = 0;
         plant.onIgnited.AddListener(() => ignited++);
         plant.onExtinguished.AddListener(() => extinguished++);
@@ -54,6 +56,7 @@ public class SquareTests
         Assert.True(plant.onFire);
         Assert.False(sand.onFire);
         Assert.False(water.onFire);
+        Assert.Null(unknown.contents);
         Assert.Equal(1, ignited);
         plant.Extinguish();
         plant.Extinguish();

@@ -89,8 +89,9 @@ namespace PendingDelete{
             float val = Random.Range(0f,1f);
 
 
-            // Burning contents are left alone, so the ignited event fires only once per fire.
-            if(contents.onFire){
+            // Missing or burning contents are left alone, so the ignited event fires only once per
+            // fire.
+            if(contents==null || contents.onFire){
                 return;
             }
             // val lies in [0,1], so flammability 0 never ignites and 1 or more always does.
