@@ -82,28 +82,27 @@ public class PlayerController : MonoBehaviour
 
         Vector3 pos = transform.position;
 
-        // posSign is the x direction and altSign the z direction, each -1, 0 or 1; opposite keys
-        // cancel out.
-        int posSign = 0;
-        int altSign = 0;
+        // Each sign is -1, 0 or 1; opposite keys cancel out.
+        int xSign = 0;
+        int zSign = 0;
 
         bool isMoving = false;
 
         if (Input.GetKey("w") || Input.GetKey(KeyCode.UpArrow) ) {
-            altSign ++;
+            zSign ++;
             isMoving = true;
         } 
         if (Input.GetKey("s") || Input.GetKey(KeyCode.DownArrow)) {
-            altSign--;
+            zSign--;
             isMoving = true;
         }
         if (Input.GetKey("d") || Input.GetKey(KeyCode.RightArrow)) {
-            posSign++;
+            xSign++;
             isMoving = true;
         }
         if (Input.GetKey("a") || Input.GetKey(KeyCode.LeftArrow) ) {
             isMoving = true;
-            posSign--;
+            xSign--;
         } 
 
         if (health > 0) {
@@ -119,21 +118,21 @@ public class PlayerController : MonoBehaviour
         // Each branch steps in the input direction and looks at a point one unit further along it,
         // so the koala faces where it moves. Diagonals add speed on both axes: at speed 5 that
         // covers about 7.07 units per second.
-        if (posSign != 0 || altSign != 0) {
-            if (posSign == 0) {
-                if (altSign == -1) {
+        if (xSign != 0 || zSign != 0) {
+            if (xSign == 0) {
+                if (zSign == -1) {
                     pos.z -= speed * Time.deltaTime;
                     transform.LookAt(new Vector3(pos.x, pos.y, pos.z - 1f));
 
-                } else if (altSign == 1) {
+                } else if (zSign == 1) {
                     pos.z += speed * Time.deltaTime;
                     transform.LookAt(new Vector3(pos.x, pos.y, pos.z + 1f));
 
                 }
 
             } else { 
-                if (posSign == 1) {
-                    switch (altSign) {
+                if (xSign == 1) {
+                    switch (zSign) {
                         case 1:
                             pos.x += speed * Time.deltaTime;
                             pos.z += speed * Time.deltaTime;
@@ -149,8 +148,8 @@ public class PlayerController : MonoBehaviour
                             transform.LookAt(new Vector3(pos.x + 1f, pos.y, pos.z - 1f));
                             break;
                     }
-                } else if (posSign == -1) {
-                    switch (altSign) {
+                } else if (xSign == -1) {
+                    switch (zSign) {
                         case 1:
                             pos.x -= speed * Time.deltaTime;
                             pos.z += speed * Time.deltaTime;
