@@ -26,7 +26,7 @@ public class Plant : ITile
 
     private float burndownTimer;
     private float growthTimer;
-    private float igniTimer = 1f;
+    private float ignitionTimer = 1f;
     private bool seeded;
 
 
@@ -60,13 +60,13 @@ public class Plant : ITile
         {
             // Ignition logic.
             // See if this tile will ignite surrounding plants.
-            if (igniTimer > 0)
+            if (ignitionTimer > 0)
             {
-                igniTimer -= Time.deltaTime;
+                ignitionTimer -= Time.deltaTime;
             }
             else
             {
-                // Once igniTimer runs out, a 1-in-5 roll ignites every neighbour at once. The
+                // Once ignitionTimer runs out, a 1-in-5 roll ignites every neighbour at once. The
                 // timer restarts at ignitionFrequency whether or not the roll hit.
                 if (Random.Range(0f, 5f) <= 1f)
                 {
@@ -78,7 +78,7 @@ public class Plant : ITile
                         }
                     }
                 }
-                igniTimer = MapSettings.instance.ignitionFrequency;
+                ignitionTimer = MapSettings.instance.ignitionFrequency;
             }
 
             // Burndown logic.

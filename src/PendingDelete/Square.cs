@@ -63,8 +63,8 @@ namespace PendingDelete{
 
             if(contents.onFire){
                 // Fire spreads once every ignitionFrequency seconds of fixed time, and immediately
-                // the first time since igni starts at zero.
-                if(igni<=0){
+                // the first time since ignitionTimer starts at zero.
+                if(ignitionTimer<=0){
                     foreach (Square neighbor in neighbors)
                     {
                         // Sand and water never catch; all other neighbours only get a chance,
@@ -74,16 +74,16 @@ namespace PendingDelete{
                             neighbor.Ignite();
                         }
                     };
-                    igni = MapSettings.instance.ignitionFrequency;
+                    ignitionTimer = MapSettings.instance.ignitionFrequency;
                 } else {
-                    igni -= Time.fixedDeltaTime;
+                    ignitionTimer -= Time.fixedDeltaTime;
                 }
             } else {
                 contents.Age();
             }
             
         }
-        float igni = 0;
+        float ignitionTimer = 0;
 
         public void Ignite(){
             float val = Random.Range(0f,1f);
