@@ -40,7 +40,7 @@ public class PlayerController : MonoBehaviour
 
     private void Start()
     {
-        health = 3;
+        health = maxHealth;
         resource = 0;
         playerState = PlayerState.Normal;
     }
@@ -296,7 +296,7 @@ public class PlayerController : MonoBehaviour
     public void ChangeResource()
     {
         // The bar width is the carried fraction: 5 of 20 scales it to 0.25.
-        float multiplier = (float)resource / (float)maxResources;
+        float multiplier = (float)resource / maxResources;
         resourceBarUI.transform.localScale = new Vector3(multiplier, 1, 1);
     }
 

@@ -61,7 +61,7 @@ public class UIManager : MonoBehaviour
             // A fifth of the plant and dirt tiles burning fills the bar: 20 fires among 100 tiles
             // gives 20 * 5 / 100 = 1.0 and ends the game. With no plant or dirt tiles and no
             // fires, 0/0 is NaN and neither ending triggers.
-            float fireProgress = (float)(numPlantFires * 5)  / (float)(numPlant + numDirts);
+            float fireProgress = (float)(numPlantFires * 5) / (numPlant + numDirts);
 
             Debug.Log("percentage " + fireProgress.ToString());
             if (fireProgress >= 1f) {
